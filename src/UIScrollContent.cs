@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+
+public class UIScrollContent : MonoBehaviour
+{
+    public float posY;
+
+    private float Dis;
+    private bool CamaraMoving;
+
+    private Vector3 CurTra;
+
+    private GameObject Cam;
+    private GameObject Indic;
+    public List<RawImage> images = new List<RawImage>();
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        Indic = GameObject.Find("TargetPointer");
+        // Anchors the content 30 units below the TargetPointer's y. A TargetPointer object must
+        // exist in the scene, since Find returns null otherwise.
+        transform.position = new Vector3(transform.position.x, Indic.transform.position.y - 30, transform.position.z);
+
+        Cam = gameObject;
+        //Calculate the height of RawImage based on the image count and size
+        float height = 0;
+        foreach(RawImage image in images)
+        {
+            RectTransform trans=image.rectTransform;
+            height += trans.rect.height;
+        } 
+        //Substract some height so that the leaderboard could show all the "fifteens" in first.
+        gameObject.GetComponent<RectTransform>().sizeDelta = new Vector3(720, height-200, 0);
+        
+        //delay 1 second to Set the initial position of cam
+        Invoke("SetInitPos",1);
+
+        //fix the scroll background initial coordinates when you first time get into the section
+        if(CoreData.instance.openedLevel <= 7)
+        {
+            // For the first seven levels this replaces the pointer-based placement above.
+            transform.localPosition = Vector3.zero;
+        }
+        if (CoreData.instance.openedLevel == 1)
+        {
+            Indic.transform.localPosition = new Vector3(7, 375.5713f, 0);
+        }
+    }
+    
+    // Update is called once per frame
+    void Update()
+    {
+        //Camera autoscrolldown after level completed
+        if (CamaraMoving){
+            CamaraisMoving();
+        }
+    }
+
+    /// <summary>
+    /// Runs one second after Start, so the target is taken from wherever the content sits by then.
+    /// </summary>
+    void SetInitPos(){
+        CurTra = Cam.transform.position+new Vector3(00,2,0);
+    }
+
+    //Camera auto scroll to CurTra: Current target position
+    void CamaraisMoving(){        
+         // Uses Vector2 distance, so the z gap to the target is ignored. Cam is this same object.
+         Dis = Vector2.Distance(Cam.transform.position, CurTra);
+         if(Dis>7.6f)
+         {
+            // Moves a share of the remaining gap each frame, so the scroll slows as it nears. At
+            // 60 fps that is about 3.3%.
+            transform.position = Vector3.Lerp(Cam.transform.position, CurTra, (2.0f) * Time.deltaTime);
+         }
+         else{
+            CamaraMoving=false;
+         }
+         // Keeps x and y and takes z from the target.
+         transform.position = new Vector3 (Cam.transform.position.x,Cam.transform.position.y,CurTra.z);
+    }
+
+    public void CameraMoveDown(){
+        CamaraMoving=true;
+    }
+}
