@@ -118,6 +118,11 @@ public class UnityAds : MonoBehaviour
         yield break;
     }
 
+    void OnApplicationFocus(bool focus)
+    {
+        isFocus = focus;
+    }
+
     public void Share()
     {
         StartCoroutine(ShareScreenshot());
