@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -218,12 +219,19 @@ public class JobTests : IDisposable
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void ShareSendsTheScreenshotOnlyWithPhotoOn(bool photoOn)
+    public void ShareSendsTheScreenshotOnlyWithPhotoOnAndWaitsForFocus(bool photoOn)
     {
         Start();
-        Game.GetComponent<UnityAds>().PhotoOn = photoOn;
+        UnityAds ads = Game.GetComponent<UnityAds>();
+        ads.PhotoOn = photoOn;
+        Func<object> processing = () => typeof(UnityAds).GetField("isProcessing", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ads);
+        EngineLoop.Broadcast("OnApplicationFocus", false);
         Game.SendMessage("Share");
+        Frames(2);
+        Assert.Equal(true, processing());
+        EngineLoop.Broadcast("OnApplicationFocus", true);
         EngineLoop.Frame();
+        Assert.Equal(false, processing());
         string png = Path.Combine(folder, "ExampleGame img{0}.png");
         Assert.Contains("Share: Check out this Awesome Game \n https://play.google.com/store/apps/details?id=com.example.game", Output);
         Assert.Equal(photoOn, Output.Contains("Files: " + png));
