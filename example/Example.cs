@@ -12,9 +12,7 @@ public static class Example
     public static void Main(string[] args)
     {
         int[] numbers = args.Select(int.Parse).ToArray();
-        Build(numbers.Length > 0 ? numbers[0] : 720, numbers.Length > 1 ? numbers[1] : 1280, numbers.Skip(2).ToArray());
-        EngineLoop.Broadcast("OnApplicationFocus", true);
-        EngineLoop.Frame();
+        Start(numbers.Length > 0 ? numbers[0] : 720, numbers.Length > 1 ? numbers[1] : 1280, numbers.Skip(2).ToArray());
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -43,15 +41,28 @@ public static class Example
                     GameObject.Find(words[0]).SendMessage(words[1], words.ElementAtOrDefault(2));
                     break;
             }
-            for (int i = 0; i < frames; i++)
-            {
-                EngineLoop.Frame();
-            }
+            Frames(frames);
+        }
+    }
+
+    // Unity's start: the scene, the app's focus, then the first frame.
+    public static void Start(int width, int height, int[] imageHeights)
+    {
+        Build(width, height, imageHeights);
+        EngineLoop.Broadcast("OnApplicationFocus", true);
+        EngineLoop.Frame();
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            EngineLoop.Frame();
         }
     }
 
     // The scene, as Unity's editor would hold it.
-    public static void Build(int width, int height, int[] imageHeights)
+    private static void Build(int width, int height, int[] imageHeights)
     {
         Application.productName = "ExampleGame";
         Application.identifier = "com.example.game";

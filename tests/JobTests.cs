@@ -10,7 +10,7 @@ using Xunit;
 // The scripts share static state (the scene, PlayerPrefs, the singletons): one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test builds the example's scene, empty before, with a persistent data folder of its own.
+// Each test starts the example's scene, empty before, with a persistent data folder of its own.
 public class JobTests : IDisposable
 {
     private readonly string folder = Directory.CreateTempSubdirectory().FullName;
@@ -42,17 +42,7 @@ public class JobTests : IDisposable
         {
             PlayerPrefs.SetString("Unity_Android_ID", unityId);
         }
-        Example.Build(720, height, new[] { 500, 600 });
-        EngineLoop.Broadcast("OnApplicationFocus", true);
-        EngineLoop.Frame();
-    }
-
-    private static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            EngineLoop.Frame();
-        }
+        Example.Start(720, height, new[] { 500, 600 });
     }
 
     private void Remote(string lines)
@@ -140,15 +130,15 @@ public class JobTests : IDisposable
     public void CameraMoveDownScrollsToTheTargetTakenAfterOneSecondAndStops()
     {
         Start();
-        Frames(61);
+        Example.Frames(61);
         Content.position += new Vector3(0, -100, 0);
         Content.gameObject.SendMessage("CameraMoveDown");
-        Frames(30);
+        Example.Frames(30);
         Assert.InRange(Content.position.y, -40f, -30f);
-        Frames(100);
+        Example.Frames(100);
         Assert.InRange(Content.position.y, 2 - 7.6f, 2 - 7.3f);
         float stopped = Content.position.y;
-        Frames(10);
+        Example.Frames(10);
         Assert.Equal(stopped, Content.position.y);
     }
 
@@ -227,7 +217,7 @@ public class JobTests : IDisposable
         Func<object> processing = () => typeof(UnityAds).GetField("isProcessing", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ads);
         EngineLoop.Broadcast("OnApplicationFocus", false);
         Game.SendMessage("Share");
-        Frames(2);
+        Example.Frames(2);
         Assert.Equal(true, processing());
         EngineLoop.Broadcast("OnApplicationFocus", true);
         EngineLoop.Frame();
