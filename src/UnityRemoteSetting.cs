@@ -1,10 +1,11 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Advertisements;
 
 /// <summary>
 /// Listens for Remote Settings updates and copies each value into a static property. Changed values
-/// are stored in PlayerPrefs, the ad IDs and flags are pushed to AdManagerCombine.isn, and
-/// everything is shown in the text field.
+/// are stored in PlayerPrefs (the first Unity Ads id also re-initialises Unity Ads), the ad IDs and
+/// flags are pushed to AdManagerCombine.isn, and everything is shown in the text field.
 /// </summary>
 public class UnityRemoteSetting : MonoBehaviour
 {
@@ -150,6 +151,11 @@ public class UnityRemoteSetting : MonoBehaviour
 
         if (PlayerPrefs.GetString("Unity_Android_ID", "ASD") != Unity_Android_ID)
         {
+            // Nothing stored yet: UnityAds.Awake initialised Unity Ads with the "ASD" placeholder.
+            if (PlayerPrefs.GetString("Unity_Android_ID", "ASD") == "ASD")
+            {
+                Advertisement.Initialize(Unity_Android_ID);
+            }
             PlayerPrefs.SetString("Unity_Android_ID", Unity_Android_ID);
         }
 

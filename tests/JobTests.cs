@@ -142,10 +142,14 @@ public class JobTests : IDisposable
         Assert.Equal(stopped, Content.position.y);
     }
 
-    [Fact]
-    public void AwakeInitialisesUnityAdsWithTheStoredId()
+    // On the first launch no id is stored yet: the one that Remote Settings fetch initialises Unity Ads.
+    [Theory]
+    [InlineData("1234", "")]
+    [InlineData(null, "Unity_Android_ID=1234")]
+    public void UnityAdsIsInitialisedWithTheStoredOrFetchedId(string unityId, string remote)
     {
-        Start(unityId: "1234");
+        Start(unityId: unityId);
+        Remote(remote);
         Assert.Same(Game.GetComponent<UnityAds>(), UnityAds.UA);
         Assert.True(Advertisement.IsReady());
     }
