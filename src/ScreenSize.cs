@@ -14,7 +14,7 @@ public class ScreenSize : MonoBehaviour
     public Gradient Red, Green, Blue, Yellow, Orange, Purple;
     public GameObject Cam, GO;
 
-    private string Camer = "MainCamera";
+    private string mainCameraTag = "MainCamera";
 
     private void OnLevelWasLoaded(int level)
     {
@@ -24,14 +24,14 @@ public class ScreenSize : MonoBehaviour
             AdManagerCombine.isn.ShowRewardBasedVideo();
         }
         GO = GameObject.Find("Canvas");
-        Kig();
+        FitCamerasToScreen();
     }
 
-    private void Kig()
+    private void FitCamerasToScreen()
     {
         Debug.Log(Screen.height + " Size");
         // A camera tagged MainCamera must exist in every loaded scene.
-        Cam = GameObject.FindGameObjectWithTag(Camer);
+        Cam = GameObject.FindGameObjectWithTag(mainCameraTag);
         
 
         // Every check runs in order and the last match wins: a height of 960 first gets 8, then 6.
