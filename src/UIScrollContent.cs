@@ -8,22 +8,22 @@ public class UIScrollContent : MonoBehaviour
 {
     public float posY;
 
-    private float Dis;
+    private float distance;
     private bool CamaraMoving;
 
-    private Vector3 CurTra;
+    private Vector3 targetPosition;
 
     private GameObject Cam;
-    private GameObject Indic;
+    private GameObject targetPointer;
     public List<RawImage> images = new List<RawImage>();
 
     // Start is called before the first frame update
     void Start()
     {
-        Indic = GameObject.Find("TargetPointer");
+        targetPointer = GameObject.Find("TargetPointer");
         // Anchors the content 30 units below the TargetPointer's y. A TargetPointer object must
         // exist in the scene, since Find returns null otherwise.
-        transform.position = new Vector3(transform.position.x, Indic.transform.position.y - 30, transform.position.z);
+        transform.position = new Vector3(transform.position.x, targetPointer.transform.position.y - 30, transform.position.z);
 
         Cam = gameObject;
         //Calculate the height of RawImage based on the image count and size
@@ -47,7 +47,7 @@ public class UIScrollContent : MonoBehaviour
         }
         if (CoreData.instance.openedLevel == 1)
         {
-            Indic.transform.localPosition = new Vector3(7, 375.5713f, 0);
+            targetPointer.transform.localPosition = new Vector3(7, 375.5713f, 0);
         }
     }
     
@@ -56,7 +56,7 @@ public class UIScrollContent : MonoBehaviour
     {
         //Camera autoscrolldown after level completed
         if (CamaraMoving){
-            CamaraisMoving();
+            MoveCamera();
         }
     }
 
@@ -64,24 +64,24 @@ public class UIScrollContent : MonoBehaviour
     /// Runs one second after Start, so the target is taken from wherever the content sits by then.
     /// </summary>
     void SetInitPos(){
-        CurTra = Cam.transform.position+new Vector3(00,2,0);
+        targetPosition = Cam.transform.position+new Vector3(0,2,0);
     }
 
-    //Camera auto scroll to CurTra: Current target position
-    void CamaraisMoving(){        
+    //Camera auto scroll to targetPosition
+    void MoveCamera(){        
          // Uses Vector2 distance, so the z gap to the target is ignored. Cam is this same object.
-         Dis = Vector2.Distance(Cam.transform.position, CurTra);
-         if(Dis>7.6f)
+         distance = Vector2.Distance(Cam.transform.position, targetPosition);
+         if(distance>7.6f)
          {
             // Moves a share of the remaining gap each frame, so the scroll slows as it nears. At
             // 60 fps that is about 3.3%.
-            transform.position = Vector3.Lerp(Cam.transform.position, CurTra, (2.0f) * Time.deltaTime);
+            transform.position = Vector3.Lerp(Cam.transform.position, targetPosition, 2.0f * Time.deltaTime);
          }
          else{
             CamaraMoving=false;
          }
          // Keeps x and y and takes z from the target.
-         transform.position = new Vector3 (Cam.transform.position.x,Cam.transform.position.y,CurTra.z);
+         transform.position = new Vector3 (Cam.transform.position.x,Cam.transform.position.y,targetPosition.z);
     }
 
     public void CameraMoveDown(){
