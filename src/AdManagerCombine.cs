@@ -7,14 +7,14 @@ using GoogleMobileAds.Api;
 /// </summary>
 public class AdManagerCombine : MonoBehaviour
 {
-    public static AdManagerCombine isn;
+    public static AdManagerCombine instance;
 
     public string Appid, bannerid, interstitialid, rewardvideoid;
     public bool isTesting, onlyUnity;
 
     void Awake()
     {
-        isn = this;
+        instance = this;
     }
 
     public void ADMOB_InterStritial()

@@ -21,7 +21,7 @@ public class ScreenSize : MonoBehaviour
         // The rewarded video shows when openedLevel is a multiple of three, including zero.
         if (CoreData.instance.openedLevel % 3 == 0)
         {
-            AdManagerCombine.isn.ShowRewardBasedVideo();
+            AdManagerCombine.instance.ShowRewardBasedVideo();
         }
         GO = GameObject.Find("Canvas");
         FitCamerasToScreen();

@@ -37,7 +37,7 @@ public class UnityAds : MonoBehaviour
                 // onlyUnity is set; a missing key reads as "ASD" and gives no fallback.
                 if ((PlayerPrefs.GetString("NoGoogleAds", "ASD") == "False") && UnityRemoteSetting.onlyUnity)
                 {
-                    AdManagerCombine.isn.ADMOB_InterStritial();
+                    AdManagerCombine.instance.ADMOB_InterStritial();
                 }
                 else
                     Debug.Log("Fail");
@@ -73,7 +73,7 @@ public class UnityAds : MonoBehaviour
             Debug.LogError("Video failed to show");
             if (PlayerPrefs.GetString("NoGoogleAds", "ASD") == "False" && UnityRemoteSetting.onlyUnity)
             {
-                AdManagerCombine.isn.ADMOB_RewardVideo();
+                AdManagerCombine.instance.ADMOB_RewardVideo();
             }
             else
                 Debug.Log("Fail");

@@ -5,11 +5,11 @@ using UnityEngine.Advertisements;
 /// <summary>
 /// Listens for Remote Settings updates and copies each value into a static property. Changed values
 /// are stored in PlayerPrefs (the first Unity Ads id also re-initialises Unity Ads), the ad IDs and
-/// flags are pushed to AdManagerCombine.isn, and everything is shown in the text field.
+/// flags are pushed to AdManagerCombine.instance, and everything is shown in the text field.
 /// </summary>
 public class UnityRemoteSetting : MonoBehaviour
 {
-    public static UnityRemoteSetting isn { get; set; }
+    public static UnityRemoteSetting instance { get; set; }
 
     /////Android_ID//////////
     public static string AppID { get; private set; }
@@ -45,7 +45,7 @@ public class UnityRemoteSetting : MonoBehaviour
     public Text text;
     private void Awake()
     {
-        isn = this;
+        instance = this;
         // Subscribed in Awake, so the handler runs on every Remote Settings update after this
         // object wakes.
         RemoteSettings.Updated += HandleRemoteUpdate;
@@ -77,53 +77,53 @@ public class UnityRemoteSetting : MonoBehaviour
             // with "True".
             if (PlayerPrefs.GetString("isTesting") == "True")
             {
-                AdManagerCombine.isn.isTesting = true;
+                AdManagerCombine.instance.isTesting = true;
             }
             else
             {
-                AdManagerCombine.isn.isTesting = false;
+                AdManagerCombine.instance.isTesting = false;
             }
         }
 
         if (PlayerPrefs.GetString("Appid", "ASD") != AppID)
         {
             PlayerPrefs.SetString("Appid", AppID);
-            AdManagerCombine.isn.Appid = AppID;
+            AdManagerCombine.instance.Appid = AppID;
         }
         else
         {
-            AdManagerCombine.isn.Appid = PlayerPrefs.GetString("Appid");
+            AdManagerCombine.instance.Appid = PlayerPrefs.GetString("Appid");
         }
 
         if (PlayerPrefs.GetString("bannerid", "ASD") != BannerID)
         {
             PlayerPrefs.SetString("bannerid", BannerID);
-            AdManagerCombine.isn.bannerid = BannerID;
+            AdManagerCombine.instance.bannerid = BannerID;
         }
         else
         {
-            AdManagerCombine.isn.bannerid = PlayerPrefs.GetString("bannerid");
+            AdManagerCombine.instance.bannerid = PlayerPrefs.GetString("bannerid");
         }
 
         if (PlayerPrefs.GetString("interstitialid", "ASD") != InterstrialID)
         {
             PlayerPrefs.SetString("interstitialid", InterstrialID);
-            AdManagerCombine.isn.interstitialid = InterstrialID;
+            AdManagerCombine.instance.interstitialid = InterstrialID;
         }
         else
         {
-            AdManagerCombine.isn.interstitialid =
+            AdManagerCombine.instance.interstitialid =
                 PlayerPrefs.GetString("interstitialid");
         }
 
         if (PlayerPrefs.GetString("rewardvideoid", "ASD") != RewardID)
         {
             PlayerPrefs.SetString("rewardvideoid", RewardID);
-            AdManagerCombine.isn.rewardvideoid = RewardID;
+            AdManagerCombine.instance.rewardvideoid = RewardID;
         }
         else
         {
-            AdManagerCombine.isn.rewardvideoid = PlayerPrefs.GetString("rewardvideoid");
+            AdManagerCombine.instance.rewardvideoid = PlayerPrefs.GetString("rewardvideoid");
         }
 
         // NoGoogleAds is only stored here and is never passed to the ad manager.
@@ -140,12 +140,12 @@ public class UnityRemoteSetting : MonoBehaviour
 
         // These run after the branches above, so the ad manager always ends up with the values
         // just fetched, not the stored ones.
-        AdManagerCombine.isn.Appid = AppID;
-        AdManagerCombine.isn.bannerid = BannerID;
-        AdManagerCombine.isn.interstitialid = InterstrialID;
-        AdManagerCombine.isn.rewardvideoid = RewardID;
-        AdManagerCombine.isn.isTesting = IsTesting;
-        AdManagerCombine.isn.onlyUnity = onlyUnity;
+        AdManagerCombine.instance.Appid = AppID;
+        AdManagerCombine.instance.bannerid = BannerID;
+        AdManagerCombine.instance.interstitialid = InterstrialID;
+        AdManagerCombine.instance.rewardvideoid = RewardID;
+        AdManagerCombine.instance.isTesting = IsTesting;
+        AdManagerCombine.instance.onlyUnity = onlyUnity;
 
 
 

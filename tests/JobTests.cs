@@ -237,7 +237,7 @@ public class JobTests : IDisposable
     {
         Start();
         Remote("Appid=app\nBannerid=ban\nInterID=int\nRewardID=rew\nisTesting=true\nonlyUnity=true\nNoGoogleAds=false\nUnity_Android_ID=42");
-        AdManagerCombine ads = AdManagerCombine.isn;
+        AdManagerCombine ads = AdManagerCombine.instance;
         Assert.Equal(("app", "ban", "int", "rew", true, true), (ads.Appid, ads.bannerid, ads.interstitialid, ads.rewardvideoid, ads.isTesting, ads.onlyUnity));
         Assert.Equal(("True", "False", "42", "int"), (PlayerPrefs.GetString("isTesting"), PlayerPrefs.GetString("NoGoogleAds"),
             PlayerPrefs.GetString("Unity_Android_ID"), PlayerPrefs.GetString("interstitialid")));
@@ -254,9 +254,9 @@ public class JobTests : IDisposable
         Start();
         Remote("Appid=new\nisTesting=true");
         Assert.Equal("new", PlayerPrefs.GetString("Appid"));
-        Assert.True(AdManagerCombine.isn.isTesting);
+        Assert.True(AdManagerCombine.instance.isTesting);
         Remote("Appid=new\nisTesting=false");
-        Assert.Equal(("new", "False", false), (AdManagerCombine.isn.Appid, PlayerPrefs.GetString("isTesting"), AdManagerCombine.isn.isTesting));
+        Assert.Equal(("new", "False", false), (AdManagerCombine.instance.Appid, PlayerPrefs.GetString("isTesting"), AdManagerCombine.instance.isTesting));
     }
 
     [Fact]
