@@ -11,12 +11,12 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts the example's scene, empty before, with a persistent data folder of its own.
-public class JobTests : IDisposable
+public class GameTests : IDisposable
 {
     private readonly string folder = Directory.CreateTempSubdirectory().FullName;
     private readonly StringWriter console = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         EngineLoop.Clear();
         Application.persistentDataPath = folder;
